@@ -306,7 +306,7 @@ namespace LanteRex
 			this.wtfsel2.Size = new System.Drawing.Size(344, 600);
 			this.wtfsel2.TabIndex = 7;
 			this.wtfsel2.Click += new System.EventHandler(this.sel2_Click);
-			this.wtfsel2.DockChanged += new System.EventHandler(this.sel2_DoubleClick);
+			this.wtfsel2.DoubleClick += new System.EventHandler(this.sel2_DoubleClick);
 			// 
 			// map
 			// 
@@ -398,6 +398,8 @@ namespace LanteRex
 			// frmMain
 			// 
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
+			// Units are placed by pixel over the map, so the layout must not be scaled to the font.
+			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
 			this.ClientSize = new System.Drawing.Size(952, 701);
 			this.Controls.Add(this.grpTerraforming);
 			this.Controls.Add(this.txtConsole);
@@ -818,19 +820,6 @@ namespace LanteRex
 				}
 			}
 
-			// Only cities 0 and 1, the capitals, decide the game: a unit of the new current player
-			// standing on a capital it does not own wins.
-			for(int i=0; i<units.Count; i++)
-			{
-				for(int j=0; j<2; j++)
-				{
-					if(((GJ_Unit)units[i]).x == map.cities[j].x && ((GJ_Unit)units[i]).y == map.cities[j].y && ((GJ_Unit)units[i]).owner != map.cities[j].owner && ((GJ_Unit)units[i]).owner == curPlayer)
-					{
-						this.winForPlayer(curPlayer);
-					}
-				}
-			}
-
 
 			this.updatePlayers();
 
@@ -843,6 +832,19 @@ namespace LanteRex
 
 			groupBox1.Refresh();
 			exitMode();
+
+			// Only cities 0 and 1, the capitals, decide the game: a unit of the new current player
+			// standing on a capital it does not own wins.
+			for(int i=0; i<units.Count; i++)
+			{
+				for(int j=0; j<2; j++)
+				{
+					if(((GJ_Unit)units[i]).x == map.cities[j].x && ((GJ_Unit)units[i]).y == map.cities[j].y && ((GJ_Unit)units[i]).owner != map.cities[j].owner && ((GJ_Unit)units[i]).owner == curPlayer)
+					{
+						this.winForPlayer(curPlayer);
+					}
+				}
+			}
 		}
 
 		private void winForPlayer(int player)
@@ -984,6 +986,7 @@ namespace LanteRex
 						mode = 1;
 						selected = thisUnit;
 						this.groupBox1.Refresh();
+						map.Focus();
 						this.lblAction.Text = "Move unit with arrows (press enter when done)";
 						thisUnit.Refresh();
 					}
