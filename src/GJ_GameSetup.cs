@@ -195,7 +195,8 @@ namespace LanteRex
 
         private void picTerrain_Paint(object sender, PaintEventArgs e)
         {
-            e.Graphics.FillRectangle(new System.Drawing.Drawing2D.HatchBrush(style, fore, back), 0, 0, picTerrain.Width, picTerrain.Height);
+            using (System.Drawing.Drawing2D.HatchBrush brush = new System.Drawing.Drawing2D.HatchBrush(style, fore, back))
+                e.Graphics.FillRectangle(brush, 0, 0, picTerrain.Width, picTerrain.Height);
         }
         /// <summary>
         /// Maps the radio buttons to terrain type codes: label 0, cover 1, dangerous 5, impassable
@@ -388,17 +389,20 @@ namespace LanteRex
                     // Any character other than '0' to '8' leaves the cell transparent.
                     default: temp = Color.Transparent; break;
                 }
-                e.Graphics.FillRectangle(new SolidBrush(temp), 5 + 8*(i % 5), 5 + 8*(i / 5), 8, 8);
+                using (SolidBrush brush = new SolidBrush(temp))
+                    e.Graphics.FillRectangle(brush, 5 + 8*(i % 5), 5 + 8*(i / 5), 8, 8);
             }
             if (displayMovePoints)
             {
                 Font f = new Font("Courier New", 32, FontStyle.Bold);
                 Brush b = new SolidBrush(Color.LawnGreen); 
                 e.Graphics.DrawString("" + movePoints, f, b, 5, 0);
+                f.Dispose();
+                b.Dispose();
             }
             // Draws only the top and left edges so adjacent tiles share one border line.
-            e.Graphics.DrawLine(new Pen(Color.Black), 0, 0, 50, 0);
-            e.Graphics.DrawLine(new Pen(Color.Black), 0, 0, 0, 50);
+            e.Graphics.DrawLine(Pens.Black, 0, 0, 50, 0);
+            e.Graphics.DrawLine(Pens.Black, 0, 0, 0, 50);
         }
 
         public void updateMenu()

@@ -468,7 +468,8 @@ namespace LanteRex
             {
                 int c = "012345678".IndexOf(bitmap[i]);
                 if (c != -1)
-                    g.FillRectangle(new SolidBrush(colours[c]), x + cell * (i % 5), y + cell * (i / 5), cell, cell);
+                    using (SolidBrush brush = new SolidBrush(colours[c]))
+                        g.FillRectangle(brush, x + cell * (i % 5), y + cell * (i / 5), cell, cell);
             }
         }
 
@@ -481,7 +482,7 @@ namespace LanteRex
         private void GJ_ResearchedUnitSelector_Paint(object sender, PaintEventArgs e)
         {
             Font regFont = new Font("Verdana", 10);
-            Brush blackBrush = new SolidBrush(Color.Black);
+            Brush blackBrush = Brushes.Black;
             for (int i = 0; i < units.Count; i++)
             {
                 GJ_ResearchedUnit unit = (GJ_ResearchedUnit)units[i];
@@ -492,6 +493,7 @@ namespace LanteRex
             if (units.Count == 0)
                 e.Graphics.DrawString("No unit researched yet.", regFont, blackBrush, 15, 5);
             e.Graphics.DrawString("Click a unit to build it, double-click to cancel.", regFont, blackBrush, 15, 575);
+            regFont.Dispose();
         }
     }
 }

@@ -1050,6 +1050,7 @@ namespace LanteRex
 												{
 													this.writeConsole(((GJ_Unit)units[i]).unitTemplate.unitName+" was destroyed.");
 													this.Controls.Remove((GJ_Unit)units[i]);
+													((GJ_Unit)units[i]).Dispose();
 													units.Remove((GJ_Unit)units[i]);
 													// Removing a unit shifts the list down by one, so
 													// the index steps back to avoid skipping the next
@@ -1103,6 +1104,7 @@ namespace LanteRex
 								writeConsole(thisUnit.unitTemplate.unitName+" was destroyed.");
 								this.Controls.Remove((GJ_Unit)thisUnit);
 								units.Remove((GJ_Unit)thisUnit);
+								thisUnit.Dispose();
 							}
 						}
 
@@ -1162,7 +1164,8 @@ namespace LanteRex
 				{
 					if(Math.Sqrt((k - overlayX) * (k - overlayX) + (j - overlayY) * (j - overlayY)) <= this.overlayR)
 					{
-						e.Graphics.FillRectangle(new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.Percent60, Color.Red, Color.Transparent), k * 50, j * 50, 50, 50);
+						using(System.Drawing.Drawing2D.HatchBrush brush = new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.Percent60, Color.Red, Color.Transparent))
+							e.Graphics.FillRectangle(brush, k * 50, j * 50, 50, 50);
 					}
 				}
 			}
@@ -1227,8 +1230,11 @@ namespace LanteRex
 							com = Color.White;
 							break;
 					}
-					e.Graphics.FillRectangle(new SolidBrush(com), 15 + 8 * (i % 5), 20 + 8 * (i / 5), 8, 8);
+					using(SolidBrush brush = new SolidBrush(com))
+						e.Graphics.FillRectangle(brush, 15 + 8 * (i % 5), 20 + 8 * (i / 5), 8, 8);
 				}
+				regFont.Dispose();
+				blackBrush.Dispose();
 			}
 		}
 
@@ -1287,8 +1293,11 @@ namespace LanteRex
 							com = Color.White;
 							break;
 					}
-					e.Graphics.FillRectangle(new SolidBrush(com), 15 + 8 * (i % 5), 20 + 8 * (i / 5), 8, 8);
+					using(SolidBrush brush = new SolidBrush(com))
+						e.Graphics.FillRectangle(brush, 15 + 8 * (i % 5), 20 + 8 * (i / 5), 8, 8);
 				}
+				regFont.Dispose();
+				blackBrush.Dispose();
 			}
 		}
 
@@ -1411,6 +1420,8 @@ namespace LanteRex
 						break;
 				}
 				this.picTerrain.Refresh();
+				regFont.Dispose();
+				blackBrush.Dispose();
 			}
 		}
 
@@ -1489,6 +1500,8 @@ namespace LanteRex
 						e.Graphics.DrawString("Dangerous Terrain", regFont, blackBrush, 70, 15+60 * (i-3));
 						break;
 				}
+				regFont.Dispose();
+				blackBrush.Dispose();
 			}
 
 			if(terrainBrush != -1)
@@ -1503,7 +1516,7 @@ namespace LanteRex
 				pointsTri[2].X = 2;
 				pointsTri[2].Y = ((terrainBrush-3) * 60) + 29;
 
-				e.Graphics.FillPolygon(new SolidBrush(Color.Red), pointsTri);
+				e.Graphics.FillPolygon(Brushes.Red, pointsTri);
 			}
 		}
 
