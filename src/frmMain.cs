@@ -296,7 +296,7 @@ namespace LanteRex
 			this.wtfsel1.Name = "wtfsel1";
 			this.wtfsel1.Size = new System.Drawing.Size(344, 600);
 			this.wtfsel1.TabIndex = 6;
-			this.wtfsel1.Click += new System.EventHandler(this.unitSelector2_Click);
+			this.wtfsel1.Click += new System.EventHandler(this.sel1_Click);
 			this.wtfsel1.DoubleClick += new System.EventHandler(this.sel1_DoubleClick);
 			// 
 			// wtfsel2
@@ -858,7 +858,7 @@ namespace LanteRex
 		/// Buying from player 1's selector spends the unit's cost and places it at the tile picked
 		/// in mode 6; with too few points nothing happens and the selector stays in front.
 		/// </summary>
-		private void unitSelector2_Click(object sender, System.EventArgs e)
+		private void sel1_Click(object sender, System.EventArgs e)
 		{
 			if(wtfsel1.getSelected() != null)
 			{
@@ -893,7 +893,7 @@ namespace LanteRex
 		}
 
 		/// <summary>
-		/// Same as unitSelector2_Click, for player 2's selector and points.
+		/// Same as sel1_Click, for player 2's selector and points.
 		/// </summary>
 		private void sel2_Click(object sender, System.EventArgs e)
 		{

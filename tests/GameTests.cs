@@ -71,7 +71,7 @@ namespace LanteRex.Tests
         {
             GJ_ResearchedUnitSelector sel = Get<GJ_ResearchedUnitSelector>(f, "wtfsel" + player);
             Call(sel, "GJ_ResearchedUnitSelector_MouseDown", sel, new MouseEventArgs(MouseButtons.Left, 1, 20, row * 60 + 20, 0));
-            Call(f, player == 1 ? "unitSelector2_Click" : "sel2_Click", sel, EventArgs.Empty);
+            Call(f, player == 1 ? "sel1_Click" : "sel2_Click", sel, EventArgs.Empty);
         }
 
         // Builds a unit in the player's block as they do, then stands it at (x, y) at the start of its turn.
