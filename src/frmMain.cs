@@ -25,7 +25,7 @@ namespace LanteRex
 		private System.Windows.Forms.PictureBox attackOverlay;
 		private System.Windows.Forms.GroupBox groupBox5;
 		private System.Windows.Forms.GroupBox groupBox6;
-		private GJ_ResearchedUnitSelector wtfsel1;
+		private GJ_ResearchedUnitSelector sel1;
 
 		private String gameTitle = "Intelligent Destruction :: By Alex Norrow";
 
@@ -60,7 +60,7 @@ namespace LanteRex
 
 		private System.Windows.Forms.TextBox txtConsole;
 		private System.Windows.Forms.Timer timerClear;
-		private GJ_ResearchedUnitSelector wtfsel2;
+		private GJ_ResearchedUnitSelector sel2;
 		private System.ComponentModel.IContainer components;
 
 		public frmMain()
@@ -99,8 +99,8 @@ namespace LanteRex
 			this.lblAction = new System.Windows.Forms.Label();
 			this.groupBox1 = new System.Windows.Forms.GroupBox();
 			this.attackOverlay = new System.Windows.Forms.PictureBox();
-			this.wtfsel1 = new GJ_ResearchedUnitSelector();
-			this.wtfsel2 = new GJ_ResearchedUnitSelector();
+			this.sel1 = new GJ_ResearchedUnitSelector();
+			this.sel2 = new GJ_ResearchedUnitSelector();
 			this.map = new GJ_Map();
 			this.txtConsole = new System.Windows.Forms.TextBox();
 			this.timerClear = new System.Windows.Forms.Timer(this.components);
@@ -290,23 +290,23 @@ namespace LanteRex
 			this.attackOverlay.Click += new System.EventHandler(this.attackOverlay_Click);
 			this.attackOverlay.Paint += new System.Windows.Forms.PaintEventHandler(this.attackOverlay_Paint);
 			// 
-			// wtfsel1
+			// sel1
 			// 
-			this.wtfsel1.Location = new System.Drawing.Point(0, 0);
-			this.wtfsel1.Name = "wtfsel1";
-			this.wtfsel1.Size = new System.Drawing.Size(344, 600);
-			this.wtfsel1.TabIndex = 6;
-			this.wtfsel1.Click += new System.EventHandler(this.sel1_Click);
-			this.wtfsel1.DoubleClick += new System.EventHandler(this.sel1_DoubleClick);
+			this.sel1.Location = new System.Drawing.Point(0, 0);
+			this.sel1.Name = "sel1";
+			this.sel1.Size = new System.Drawing.Size(344, 600);
+			this.sel1.TabIndex = 6;
+			this.sel1.Click += new System.EventHandler(this.sel1_Click);
+			this.sel1.DoubleClick += new System.EventHandler(this.sel1_DoubleClick);
 			// 
-			// wtfsel2
+			// sel2
 			// 
-			this.wtfsel2.Location = new System.Drawing.Point(0, 0);
-			this.wtfsel2.Name = "wtfsel2";
-			this.wtfsel2.Size = new System.Drawing.Size(344, 600);
-			this.wtfsel2.TabIndex = 7;
-			this.wtfsel2.Click += new System.EventHandler(this.sel2_Click);
-			this.wtfsel2.DoubleClick += new System.EventHandler(this.sel2_DoubleClick);
+			this.sel2.Location = new System.Drawing.Point(0, 0);
+			this.sel2.Name = "sel2";
+			this.sel2.Size = new System.Drawing.Size(344, 600);
+			this.sel2.TabIndex = 7;
+			this.sel2.Click += new System.EventHandler(this.sel2_Click);
+			this.sel2.DoubleClick += new System.EventHandler(this.sel2_DoubleClick);
 			// 
 			// map
 			// 
@@ -405,8 +405,8 @@ namespace LanteRex
 			this.Controls.Add(this.txtConsole);
 			this.Controls.Add(this.panel1);
 			this.Controls.Add(this.attackOverlay);
-			this.Controls.Add(this.wtfsel2);
-			this.Controls.Add(this.wtfsel1);
+			this.Controls.Add(this.sel2);
+			this.Controls.Add(this.sel1);
 			this.Controls.Add(this.map);
 			this.Name = "frmMain";
 			this.Text = "LanteRex Submission";
@@ -724,9 +724,9 @@ namespace LanteRex
 					// for player 2. The matching selector is brought in front of the map so the
 					// player can pick a researched unit.
 					if(curPlayer == 1 && tmpX >= 4 && tmpX <= 6 && tmpY >= 0 && tmpY <= 2)
-						wtfsel1.BringToFront();
+						sel1.BringToFront();
 					else if(curPlayer == 2 && tmpX >= 5 && tmpX <= 7 && tmpY >= 9 && tmpY <= 11)
-						wtfsel2.BringToFront();
+						sel2.BringToFront();
 					else
 					{
 						exitMode();
@@ -751,8 +751,8 @@ namespace LanteRex
 			this.lblAction.Text = "";
 			this.txtAction.Visible = false;
 			this.mode = 0;
-			wtfsel1.SendToBack();
-			wtfsel2.SendToBack();
+			sel1.SendToBack();
+			sel2.SendToBack();
 			selected = null;
 			groupBox1.Refresh();
 		}
@@ -860,13 +860,13 @@ namespace LanteRex
 		/// </summary>
 		private void sel1_Click(object sender, System.EventArgs e)
 		{
-			if(wtfsel1.getSelected() != null)
+			if(sel1.getSelected() != null)
 			{
-				if(pts1 >= wtfsel1.getSelected().unitCost)
+				if(pts1 >= sel1.getSelected().unitCost)
 				{
-					pts1 -= wtfsel1.getSelected().unitCost;
+					pts1 -= sel1.getSelected().unitCost;
 
-					GJ_Unit	newUnit = new GJ_Unit(wtfsel1.getSelected());
+					GJ_Unit	newUnit = new GJ_Unit(sel1.getSelected());
 					newUnit.owner = 1;
 					// specialUsed starts true so a freshly built unit cannot use its special on
 					// the turn it was bought.
@@ -885,7 +885,7 @@ namespace LanteRex
 					newUnit.BringToFront();
 					newUnit.updateMenu();
 
-					wtfsel1.SendToBack();
+					sel1.SendToBack();
 					this.exitMode();
 					updatePlayers();
 				}
@@ -897,13 +897,13 @@ namespace LanteRex
 		/// </summary>
 		private void sel2_Click(object sender, System.EventArgs e)
 		{
-			if(wtfsel2.getSelected() != null)
+			if(sel2.getSelected() != null)
 			{
-				if(pts2 >= wtfsel2.getSelected().unitCost)
+				if(pts2 >= sel2.getSelected().unitCost)
 				{
-					pts2 -= wtfsel2.getSelected().unitCost;
+					pts2 -= sel2.getSelected().unitCost;
 
-					GJ_Unit	newUnit = new GJ_Unit(wtfsel2.getSelected());
+					GJ_Unit	newUnit = new GJ_Unit(sel2.getSelected());
 					newUnit.owner = 2;
 					newUnit.specialUsed = true;
 					units.Add(newUnit);
@@ -920,7 +920,7 @@ namespace LanteRex
 					newUnit.BringToFront();
 					newUnit.updateMenu();
 
-					wtfsel2.SendToBack();
+					sel2.SendToBack();
 					this.exitMode();
 					updatePlayers();
 				}
@@ -1378,7 +1378,7 @@ namespace LanteRex
 			{
 				if(((GJ_ResearchWindow)sender).getCost() <= pts1)
 				{
-					wtfsel1.add(((GJ_ResearchWindow)sender).getUnit());
+					sel1.add(((GJ_ResearchWindow)sender).getUnit());
 					pts1 -= ((GJ_ResearchWindow)sender).getCost();
 				}
 			}
@@ -1386,7 +1386,7 @@ namespace LanteRex
 			{
 				if(((GJ_ResearchWindow)sender).getCost() <= pts2)
 				{
-					wtfsel2.add(((GJ_ResearchWindow)sender).getUnit());
+					sel2.add(((GJ_ResearchWindow)sender).getUnit());
 					pts2 -= ((GJ_ResearchWindow)sender).getCost();
 				}
 			}

@@ -69,7 +69,7 @@ namespace LanteRex.Tests
         // Picks the selector's row and clicks it, as the player does once the selector is in front.
         static void Pick(frmMain f, int player, int row)
         {
-            GJ_ResearchedUnitSelector sel = Get<GJ_ResearchedUnitSelector>(f, "wtfsel" + player);
+            GJ_ResearchedUnitSelector sel = Get<GJ_ResearchedUnitSelector>(f, "sel" + player);
             Call(sel, "GJ_ResearchedUnitSelector_MouseDown", sel, new MouseEventArgs(MouseButtons.Left, 1, 20, row * 60 + 20, 0));
             Call(f, player == 1 ? "sel1_Click" : "sel2_Click", sel, EventArgs.Empty);
         }
@@ -79,10 +79,10 @@ namespace LanteRex.Tests
         {
             Set(f, "curPlayer", player);
             Set(f, "pts" + player, kind.unitCost);
-            Get<GJ_ResearchedUnitSelector>(f, "wtfsel" + player).add(kind);
+            Get<GJ_ResearchedUnitSelector>(f, "sel" + player).add(kind);
             Call(f, "button2_Click", f, EventArgs.Empty);
             Tile(f, player == 1 ? 4 : 7, player == 1 ? 0 : 11);
-            Pick(f, player, Get<ArrayList>(Get<GJ_ResearchedUnitSelector>(f, "wtfsel" + player), "units").Count - 1);
+            Pick(f, player, Get<ArrayList>(Get<GJ_ResearchedUnitSelector>(f, "sel" + player), "units").Count - 1);
             GJ_Unit unit = Units(f).Last();
             unit.x = x;
             unit.y = y;
@@ -228,7 +228,7 @@ namespace LanteRex.Tests
             Call(win, "button1_Click", win, EventArgs.Empty);
             Assert.True(win.IsDisposed);
             Assert.Equal(3, Get<int>(f, "pts1"));
-            GJ_ResearchedUnitSelector sel = Get<GJ_ResearchedUnitSelector>(f, "wtfsel1");
+            GJ_ResearchedUnitSelector sel = Get<GJ_ResearchedUnitSelector>(f, "sel1");
             Call(sel, "GJ_ResearchedUnitSelector_MouseDown", sel, new MouseEventArgs(MouseButtons.Left, 1, 20, 20, 0));
             Assert.Equal("Scout", sel.getSelected().unitName);
             Assert.Equal(6, sel.getSelected().unitCost);
@@ -262,7 +262,7 @@ namespace LanteRex.Tests
         public void CreatingAUnitPlacesItOnTheChosenTileAndPaysForIt()
         {
             frmMain f = Playing();
-            Get<GJ_ResearchedUnitSelector>(f, "wtfsel1").add(Kind(3, 2, 1, 1));
+            Get<GJ_ResearchedUnitSelector>(f, "sel1").add(Kind(3, 2, 1, 1));
             Call(f, "button2_Click", f, EventArgs.Empty);
             Tile(f, 6, 2);
             Assert.Equal(0, Get<int>(f, "mode"));
@@ -279,7 +279,7 @@ namespace LanteRex.Tests
         {
             frmMain f = Playing();
             GJ_Map map = Map(f);
-            GJ_ResearchedUnitSelector sel1 = Get<GJ_ResearchedUnitSelector>(f, "wtfsel1");
+            GJ_ResearchedUnitSelector sel1 = Get<GJ_ResearchedUnitSelector>(f, "sel1");
             map.setTerrain(4, 2, Add(map, "Wall", 2), 0);
             sel1.add(Kind(3, 2, 1, 1));
             Call(f, "button2_Click", f, EventArgs.Empty);
@@ -300,7 +300,7 @@ namespace LanteRex.Tests
             Assert.Single(Units(f));
 
             Set(f, "curPlayer", 2);
-            GJ_ResearchedUnitSelector sel2 = Get<GJ_ResearchedUnitSelector>(f, "wtfsel2");
+            GJ_ResearchedUnitSelector sel2 = Get<GJ_ResearchedUnitSelector>(f, "sel2");
             Call(f, "button2_Click", f, EventArgs.Empty);
             Tile(f, 6, 11);
             Assert.Equal(0, f.Controls.GetChildIndex(sel2));
@@ -470,7 +470,7 @@ namespace LanteRex.Tests
         public void ANewUnitCannotUseItsSpecialYet()
         {
             frmMain f = Playing();
-            Get<GJ_ResearchedUnitSelector>(f, "wtfsel1").add(Special("Movement", 2));
+            Get<GJ_ResearchedUnitSelector>(f, "sel1").add(Special("Movement", 2));
             Call(f, "button2_Click", f, EventArgs.Empty);
             Tile(f, 4, 0);
             Pick(f, 1, 0);
