@@ -130,7 +130,7 @@ namespace LanteRex
             this.hsbPattern.Name = "hsbPattern";
             this.hsbPattern.Size = new Size(112, 16);
             this.hsbPattern.TabIndex = 6;
-            this.hsbPattern.Scroll += new ScrollEventHandler(this.hScrollBar1_Scroll);
+            this.hsbPattern.Scroll += new ScrollEventHandler(this.hsbPattern_Scroll);
             // 
             // lblHelp
             // 
@@ -227,7 +227,7 @@ namespace LanteRex
             OnEnabledChanged(new EventArgs());
         }
 
-        private void hScrollBar1_Scroll(object sender, ScrollEventArgs e)
+        private void hsbPattern_Scroll(object sender, ScrollEventArgs e)
         {
             // The scroll value, 0 to 50, is cast directly to a HatchStyle value, so each bar
             // position is one pattern.
