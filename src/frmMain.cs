@@ -763,17 +763,17 @@ namespace LanteRex
 		/// </summary>
 		private void button2_Click(object sender, System.EventArgs e)
 		{
-			int pNs = 0;
-			int pNe = 0;
+			int pN1 = 0;
+			int pN2 = 0;
 			for(int c=0;c<units.Count;c++)
 			{
 				if(((GJ_Unit)units[c]).owner==1)
-					pNs++;
+					pN1++;
 				else
-					pNe++;
+					pN2++;
 			}
 
-			if(map.getUnitCap(curPlayer) <= (curPlayer == 1 ? pNs : pNe))
+			if(map.getUnitCap(curPlayer) <= (curPlayer == 1 ? pN1 : pN2))
 			{
 				lblAction.Text = "You already control the maximum number of units!";
 				timerClear.Enabled = true;
