@@ -1051,7 +1051,7 @@ namespace LanteRex
 													this.writeConsole(((GJ_Unit)units[i]).unitTemplate.unitName+" was destroyed.");
 													this.Controls.Remove((GJ_Unit)units[i]);
 													((GJ_Unit)units[i]).Dispose();
-													units.Remove((GJ_Unit)units[i]);
+													units.Remove(units[i]);
 													// Removing a unit shifts the list down by one, so
 													// the index steps back to avoid skipping the next
 													// unit.
@@ -1090,20 +1090,20 @@ namespace LanteRex
 							// example a unit with 3 DMG deals 2.
 							if(map.terrainAt(thisUnit.x, thisUnit.y).terType == 1)
 							{
-								((GJ_Unit)thisUnit).unitHP -= (selected.unitTemplate.unitDM-1);
+								thisUnit.unitHP -= (selected.unitTemplate.unitDM-1);
 								writeConsole(selected.unitTemplate.unitName+" hit "+thisUnit.unitTemplate.unitName+" with "+selected.unitTemplate.unitAttackName+" for "+(selected.unitTemplate.unitDM - 1)+" damage through cover.");
 							}
 							else
 							{
-								((GJ_Unit)thisUnit).unitHP -= selected.unitTemplate.unitDM;
+								thisUnit.unitHP -= selected.unitTemplate.unitDM;
 								writeConsole(selected.unitTemplate.unitName+" hit "+thisUnit.unitTemplate.unitName+" with "+selected.unitTemplate.unitAttackName+" for "+selected.unitTemplate.unitDM+" damage.");
 							}
 
-							if(((GJ_Unit)thisUnit).unitHP <= 0)
+							if(thisUnit.unitHP <= 0)
 							{
 								writeConsole(thisUnit.unitTemplate.unitName+" was destroyed.");
-								this.Controls.Remove((GJ_Unit)thisUnit);
-								units.Remove((GJ_Unit)thisUnit);
+								this.Controls.Remove(thisUnit);
+								units.Remove(thisUnit);
 								thisUnit.Dispose();
 							}
 						}
@@ -1313,14 +1313,14 @@ namespace LanteRex
 				groupBox5.Refresh();
 			}
 
-			if(terrainover != map.terrainAt((int)(e.X/50), (int)(e.Y/50)))
+			if(terrainover != map.terrainAt(e.X/50, e.Y/50))
 			{
-				terrainover = map.terrainAt((int)(e.X/50), (int)(e.Y/50));
+				terrainover = map.terrainAt(e.X/50, e.Y/50);
 				if(terrainover.terType == 4)
 				{
 					for(int i=2; i<6; i++)
 					{
-						if(map.cities[i].x == (int)(e.X/50) && map.cities[i].y == (int)(e.Y/50))
+						if(map.cities[i].x == e.X/50 && map.cities[i].y == e.Y/50)
 						{
 							switch(map.cities[i].owner)
 							{
@@ -1524,7 +1524,7 @@ namespace LanteRex
 		{
 			// Converts the click row back to a terrain index; for example y = 130 is row 2, index
 			// 5. Clicks below the last entry are ignored.
-			int	index = (int)(e.Y / 60) + 3;
+			int	index = e.Y / 60 + 3;
 
 			if(index < map.terrainList.Count)
 			{
