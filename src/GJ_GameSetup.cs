@@ -216,8 +216,7 @@ namespace LanteRex
         public GJ_Terrain getTerrain()
         {
             // Builds a new HatchBrush from the current pattern and colours on every call.
-            GJ_Terrain gj_temp = new GJ_Terrain(new System.Drawing.Drawing2D.HatchBrush(style, fore, back), txtName.Text, getType());
-            return gj_temp;
+            return new GJ_Terrain(new System.Drawing.Drawing2D.HatchBrush(style, fore, back), txtName.Text, getType());
         }
 
         private void button3_Click(object sender, EventArgs e)
