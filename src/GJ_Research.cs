@@ -482,17 +482,16 @@ namespace LanteRex
         private void GJ_ResearchedUnitSelector_Paint(object sender, PaintEventArgs e)
         {
             Font regFont = new Font("Verdana", 10);
-            Brush blackBrush = Brushes.Black;
             for (int i = 0; i < units.Count; i++)
             {
                 GJ_ResearchedUnit unit = (GJ_ResearchedUnit)units[i];
                 drawBitmap(e.Graphics, unit.unitBitmap, 15, 5 + 60 * i, 8);
-                e.Graphics.DrawString(unit.unitName + " [ " + unit.unitCost + " POINTS ]", regFont, blackBrush, 65, 5 + 60 * i);
-                e.Graphics.DrawString(unit.unitMHP + " HP, " + unit.unitMV + " MV, " + unit.unitDM + " DMG, range " + unit.unitAttackRange + " " + unit.unitSpecialName, regFont, blackBrush, 65, 22 + 60 * i);
+                e.Graphics.DrawString(unit.unitName + " [ " + unit.unitCost + " POINTS ]", regFont, Brushes.Black, 65, 5 + 60 * i);
+                e.Graphics.DrawString(unit.unitMHP + " HP, " + unit.unitMV + " MV, " + unit.unitDM + " DMG, range " + unit.unitAttackRange + " " + unit.unitSpecialName, regFont, Brushes.Black, 65, 22 + 60 * i);
             }
             if (units.Count == 0)
-                e.Graphics.DrawString("No unit researched yet.", regFont, blackBrush, 15, 5);
-            e.Graphics.DrawString("Click a unit to build it, double-click to cancel.", regFont, blackBrush, 15, 575);
+                e.Graphics.DrawString("No unit researched yet.", regFont, Brushes.Black, 15, 5);
+            e.Graphics.DrawString("Click a unit to build it, double-click to cancel.", regFont, Brushes.Black, 15, 575);
             regFont.Dispose();
         }
     }
